@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members, so nothing here can be called.
+/// </summary>
+public class KYWrapper
+{
+}

@@ -1,0 +1,38 @@
+using System.Runtime.InteropServices;
+
+using UnityEngine;
+
+public class MemoryToolsWrapper
+{
+	#region IOS 内部函数
+	#if UNITY_IPHONE
+	[DllImport ("__Internal")]
+	private static extern int _get_free_memory();
+	[DllImport ("__Internal")]
+	private static extern int _get_used_memory();
+	[DllImport ("__Internal")]
+	private static extern int _get_self_used_memory();
+	#endif
+	#endregion
+	
+	public static float GetFreeMemory()
+	{
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+			return (float)_get_free_memory() / (float)1024/1024;
+		return (float)1024;
+	}
+	
+	public static float GetUsedMemory()
+	{
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+			return (float)_get_used_memory()/(float)1024/1024;
+		return (float)1024;
+	}
+	
+	public static float GetSelfUsedMemory()
+	{
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+			return (float)_get_self_used_memory() / (float)1024/1024;
+		return (float)1024;
+	}
+}
