@@ -359,7 +359,7 @@ namespace PNet
             // value.
             this.effectType = new int[this.effectCount];
 this.effectValue = new int[this.effectCount];
-            NetLog.Log("[devuser log:] pNetMsgUseScrollRespone effectCount "+effectCount);
+            HLog.Log("[devuser log:] pNetMsgUseScrollRespone effectCount "+effectCount);
             for (int i = 0; i < effectCount; ++i)
             {
                 // Each effect is a 1-byte type followed by a 4-byte value, 5 bytes in all. The
@@ -369,7 +369,7 @@ this.effectValue = new int[this.effectCount];
 
                 this.effectValue[i] = BitConverter.ToInt32(data, pos);
                 pos += Tools.GetLength(ValueType.INT);
-                NetLog.Log("[devuser log:] pNetMsgUseScrollRespone effectType[i] " + effectType[i] + ",effectValue[i] " + effectValue[i]);
+                HLog.Log("[devuser log:] pNetMsgUseScrollRespone effectType[i] " + effectType[i] + ",effectValue[i] " + effectValue[i]);
             }
         }
     }

@@ -147,7 +147,7 @@ namespace PNet
                 this.recipe_ids.Add(BitConverter.ToInt32(data, pos));
                 pos += Tools.GetLength(ValueType.INT);
             }
-            NetLog.Log("pNetMsgSubmitRecipeRespone recipe count:" + recipe_count);   
+            HLog.Log("pNetMsgSubmitRecipeRespone recipe count:" + recipe_count);   
         }
     }
     #endregion

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using System.Security.Cryptography;
 
-using P31RestKit;
 
 namespace PNet
 {
@@ -637,7 +636,7 @@ namespace PNet
             gameMsg.mac_wifi = m_curLocalPlayer.GetMacAddressWifi();
             gameMsg.phoneType = PHONE_TYPE.DEVICE_OTHER;
 
-            NetLog.LogError("iphone generation = " + iPhone.generation);
+            HLog.LogError("iphone generation = " + iPhone.generation);
             // Devices not listed fall to iOSUnknow. The unknown-generation cases map to their own
             // enum values.
             switch (iPhone.generation)
@@ -719,13 +718,13 @@ namespace PNet
             pNetMsgReconnectSocketRequest gameMsg = new pNetMsgReconnectSocketRequest();
             gameMsg.user_id = m_curLocalPlayer.GetPlayerId();
             gameMsg.session = m_session_other_server;
-            NetLog.Log("[Milo] reconnect session = ***");
+            HLog.Log("[Milo] reconnect session = ***");
             m_netPeer.Send(gameMsg.ToBytes(), gameMsg.Length(), m_gateServerAddress);
         }
 
         public void SendGameServerLoginMsg()
         {
-            NetLog.Log("pNet SendGameServerLoginMsg, current state " + m_curState + ", session ***");
+            HLog.Log("pNet SendGameServerLoginMsg, current state " + m_curState + ", session ***");
 
             // This is sent only while the lobby is starting. In any other state the call does
             // nothing.
@@ -759,7 +758,7 @@ namespace PNet
         {
             // After 15 seconds with neither login info nor an error code, the caller is told the
             // gateway did not respond.
-            yield return new pDelaySeconds(15.0f);
+            yield return new myDelaySeconds(15.0f);
 
             if (!m_bGetUserLogininfo&&!m_bGetErrorCode)
             {
@@ -769,7 +768,7 @@ namespace PNet
             yield break;
         }
 
-        private void SendCreateRoomRequest(string roomName, int maxPlayerCount, int levelThresold, string roomPasswd)
+        public void SendCreateRoomRequest(string roomName, int maxPlayerCount, int levelThresold, string roomPasswd)
         {
             // Room requests are ignored outside the lobby state.
             if (m_curState == pNetState.PNET_STATE_LOBBY)
@@ -780,7 +779,7 @@ namespace PNet
                 gameMsg.roomCapacity = (byte)maxPlayerCount;
                 gameMsg.levelThreshold = (byte)levelThresold;
                 gameMsg.passwd = roomPasswd;
-                NetLog.Log("Create room with password = ***");
+                HLog.Log("Create room with password = ***");
                 gameMsg.customLength = 0;
                 if (m_curLocalPlayer.gameRoom.GetCustomDataValue() != null)
                 {
@@ -802,7 +801,7 @@ namespace PNet
             }
         }
 
-        private void SendEnterRoomRequest(int roomId, string password)
+        public void SendEnterRoomRequest(int roomId, string password)
         {
             if (m_curState == pNetState.PNET_STATE_LOBBY)
             {
@@ -820,13 +819,13 @@ namespace PNet
                     pNetMsgEnterRoomWithPasswordRequest gameMsg = new pNetMsgEnterRoomWithPasswordRequest();
                     gameMsg.roomId = (short)roomId;
                     gameMsg.password = password;
-                    NetLog.Log("send password = ***");
+                    HLog.Log("send password = ***");
                     m_netPeer.Send(gameMsg.ToBytes(), gameMsg.Length(), m_gameServerAddress);
                 }
             }
         }
 
-        private void SendSearchingRequest(int curPage, int downOrUp, bool roomOrPlayer)
+        public void SendSearchingRequest(int curPage, int downOrUp, bool roomOrPlayer)
         {
             pNetMsgMoreinfoRequest gameMsg = new pNetMsgMoreinfoRequest();
             // A true value is sent as 1, false as 0.
@@ -843,7 +842,7 @@ namespace PNet
             m_netPeer.Send(gameMsg.ToBytes(), gameMsg.Length(), m_gameServerAddress);
         }
 
-        private void SendGameStart()
+        public void SendGameStart()
         {
             // Only the host sends the start state, 3. For other players the call does nothing.
             if (IsHost())
@@ -854,20 +853,20 @@ namespace PNet
             }
         }
 
-        private void SendChangeSeatRequest(int targetSeat)
+        public void SendChangeSeatRequest(int targetSeat)
         {
             pNetMsgChangeSeatRequest gameMsg = new pNetMsgChangeSeatRequest();
             gameMsg.targetSeat = (byte)targetSeat;
             m_netPeer.Send(gameMsg.ToBytes(), gameMsg.Length(), m_gameServerAddress);
         }
 
-        private void SendExitGameRoomRequest()
+        public void SendExitGameRoomRequest()
         {
             pNetMsgExitRoomRequest gameMsg = new pNetMsgExitRoomRequest();
             m_netPeer.Send(gameMsg.ToBytes(), gameMsg.Length(), m_gameServerAddress);
         }
 
-        private void SendGameEnd()
+        public void SendGameEnd()
         {
             // Only the host sends the end state, 7.
             if (IsHost())
@@ -878,7 +877,7 @@ namespace PNet
             }
         }
 
-        private void SendChatServerLogin()
+        public void SendChatServerLogin()
         {
             // The login is skipped once the chat server is logged in, so repeat calls send
             // nothing.
