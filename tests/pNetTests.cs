@@ -42,8 +42,8 @@ public class pNetTests : IDisposable, IPNetCallback
 		gate.Dispose(); game.Dispose(); chat.Dispose();
 	}
 
-	public void NotifyActionResult(pNetAction action, pNetResult result) { actions.Add(action); }
-	public void NotifyConnectionChanged(IPEndPoint server, pNetState state, pNetResult result) { changes.Add((server, state, result)); }
+	void IPNetCallback.NotifyActionResult(pNetAction action, pNetResult result) { actions.Add(action); }
+	void IPNetCallback.NotifyConnectionChanged(IPEndPoint server, pNetState state, pNetResult result) { changes.Add((server, state, result)); }
 
 	pNetLocalPlayer Player { get { return net.GetLocalPlayer(); } }
 

@@ -59,6 +59,7 @@ namespace PNet
     {
         pNetLocalPlayer GetLocalPlayer();
         void FixedUpdate(float delta);
+        bool IsHost();
         void GateWayLogin(string userName, string passwd, int fromId, string session, int userFrom, int system, string gameVersion, string gameName, string sessionKey);
         void SendReconnectMsg();
         void SendGameServerLoginMsg();
