@@ -29,6 +29,7 @@ public class IOSHelper
 		{
 		case RuntimePlatform.WindowsEditor:
 			return "0";
+	#if UNITY_IPHONE
 		case RuntimePlatform.IPhonePlayer:
 			string mac_address = null;
 			if(mac_type == MAC_TYPE.LOCAL)
@@ -36,6 +37,7 @@ public class IOSHelper
 			else if(mac_type == MAC_TYPE.WIFI)
 				mac_address = Marshal.PtrToStringAuto(_GetMacAddress("ap0"));
 			return mac_address;
+	#endif
 		case RuntimePlatform.Android:
 			return "0";
 		}
@@ -51,10 +53,12 @@ public class IOSHelper
 		{
 		case RuntimePlatform.WindowsEditor:
 			return string.Empty;
+	#if UNITY_IPHONE
 		case RuntimePlatform.IPhonePlayer:
 			string device_idfa = null;
 			device_idfa = Marshal.PtrToStringAuto(_GetDeviceIDFA());
 			return device_idfa;
+	#endif
 		case RuntimePlatform.Android:
 			return string.Empty;
 		}

@@ -17,22 +17,28 @@ public class MemoryToolsWrapper
 	
 	public static float GetFreeMemory()
 	{
+	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 			return (float)_get_free_memory() / (float)1024/1024;
+	#endif
 		return (float)1024;
 	}
 	
 	public static float GetUsedMemory()
 	{
+	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 			return (float)_get_used_memory()/(float)1024/1024;
+	#endif
 		return (float)1024;
 	}
 	
 	public static float GetSelfUsedMemory()
 	{
+	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 			return (float)_get_self_used_memory() / (float)1024/1024;
+	#endif
 		return (float)1024;
 	}
 }

@@ -33,27 +33,37 @@ public class PriroNorWrapper
 
 	public static void PriroNorInit()
 	{
+#if UNITY_IPHONE
 		_PriroNorInit ();
+#endif
 	}
 
 	public static void PriroNorLogin()
 	{
+#if UNITY_IPHONE
 		_PriroNorLogin(m_autoLogin);
+#endif
 	}
 
 	public static void PriroNorPay(string serverId,string orderId,float price,string desc)
 	{
+#if UNITY_IPHONE
 		_PriroNorPay (serverId, orderId, price, desc);
+#endif
 	}
 
 	public static void PriroNorShowFloatView()
 	{
+#if UNITY_IPHONE
 		_PriroNorShowFloatView ();
+#endif
 	}
 
 	public static void PriroNorHideFloatView()
 	{
+#if UNITY_IPHONE
 		_PriroNorHideFloatView ();
+#endif
 	}
 
 	public static void SetPriroNorAutoLogin(bool autoLogin) { m_autoLogin = autoLogin; }
@@ -68,6 +78,10 @@ public class PriroNorWrapper
 
 	public static string GetChannelId()
 	{
+#if UNITY_IPHONE
 		return Marshal.PtrToStringAuto(_GetPriroNorChannelId());
+#else
+		return string.Empty;
+#endif
 	} 
 }

@@ -30,32 +30,44 @@ public class WBWrapper
 
 	public static void SetDebugMode()
 	{
+#if UNITY_IPHONE
 			_WBSetDebugMode ();
+#endif
 	}
 
 	public static void Init()
 	{
+#if UNITY_IPHONE
 			_WBInit ();
+#endif
 	}
 
 	public static void WBLogin()
 	{
+#if UNITY_IPHONE
 			_WBLogin ();
+#endif
 	}
 
 	public static void FBLogin()
 	{
+#if UNITY_IPHONE
 			_FBLogin();
+#endif
 	}
 
 	public static void GoogleLogin()
 	{
+#if UNITY_IPHONE
 			_GoogleLogin ();
+#endif
 	}
 
 	public static void QQLogin()
 	{
+#if UNITY_IPHONE
 			_QQLogin ();
+#endif
 	}
 	
 	public static void WBAuthorize(){
@@ -100,6 +112,10 @@ public class WBWrapper
 
 	public static int GetIDType()
 	{
+#if UNITY_IPHONE
 		return _GetIDType ();
+#else
+		return 0;
+#endif
 	}
 }

@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp;
 using UnityEngine;
 using Xunit;
 
@@ -116,5 +119,21 @@ public class WrapperTests : IDisposable
 		Assert.Equal("3600", WBWrapper.getExpiration());
 		Assert.Equal(3, WBWrapper.getType());
 		Assert.Equal(2, WBWrapper.GetIDType());
+	}
+
+	[Fact]
+	public void ScriptsCompileForATargetOtherThanIOS()
+	{
+		string src = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../src"));
+		CSharpParseOptions options = new CSharpParseOptions(preprocessorSymbols: new[] { "TRACE" });
+		var trees = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories)
+			.Where(file => !file.Contains("/obj/") && !file.Contains("/bin/"))
+			.Select(file => CSharpSyntaxTree.ParseText(File.ReadAllText(file), options, file));
+		var references = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(Path.PathSeparator)
+			.Append(typeof(Application).Assembly.Location)
+			.Select(file => MetadataReference.CreateFromFile(file));
+		CSharpCompilation compilation = CSharpCompilation.Create("Assembly-CSharp", trees, references,
+			new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
+		Assert.Empty(compilation.GetDiagnostics().Where(d => d.Severity == DiagnosticSeverity.Error).Select(d => d.ToString()));
 	}
 }
