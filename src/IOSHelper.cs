@@ -55,9 +55,7 @@ public class IOSHelper
 			return string.Empty;
 	#if UNITY_IPHONE
 		case RuntimePlatform.IPhonePlayer:
-			string device_idfa = null;
-			device_idfa = Marshal.PtrToStringAuto(_GetDeviceIDFA());
-			return device_idfa;
+			return Marshal.PtrToStringAuto(_GetDeviceIDFA());
 	#endif
 		case RuntimePlatform.Android:
 			return string.Empty;

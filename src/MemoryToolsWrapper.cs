@@ -19,26 +19,26 @@ public class MemoryToolsWrapper
 	{
 	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
-			return (float)_get_free_memory() / (float)1024/1024;
+			return (float)_get_free_memory() / 1024 / 1024;
 	#endif
-		return (float)1024;
+		return 1024;
 	}
 	
 	public static float GetUsedMemory()
 	{
 	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
-			return (float)_get_used_memory()/(float)1024/1024;
+			return (float)_get_used_memory() / 1024 / 1024;
 	#endif
-		return (float)1024;
+		return 1024;
 	}
 	
 	public static float GetSelfUsedMemory()
 	{
 	#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
-			return (float)_get_self_used_memory() / (float)1024/1024;
+			return (float)_get_self_used_memory() / 1024 / 1024;
 	#endif
-		return (float)1024;
+		return 1024;
 	}
 }

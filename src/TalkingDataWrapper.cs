@@ -9,10 +9,6 @@ public class TalkingDataWrapper
 	
 	public static void StartTalkingData()
 	{
-		string channelAppId = "channel_pp";
-	// This overwrites the line above, so "channel_ld" is always passed.
-	channelAppId = "channel_ld";
-		
-		_startTalkingData(channelAppId);
+		_startTalkingData("channel_ld");
 	}
 }
