@@ -19,8 +19,7 @@ namespace PNet
             // packed
             pNetMsgBuyStarStoneRespone gameMsg = (pNetMsgBuyStarStoneRespone)Packet.GetMessage(pack);
 
-            int result = gameMsg.result;
-            if (0 == result)
+            if (0 == gameMsg.result)
             {
                 // The slot at gameMsg.pos is updated in place. An itemId of 0 means the slot holds
                 // nothing yet.
@@ -107,7 +106,7 @@ namespace PNet
                             soldier.user_soldier_id = item.obj_value;//since this message is send for virtual player, it's tag
                             soldier.soldier_id = item.Obj_id;
                             soldier.skill1_lv = (int)item.Expire_time;
-                            soldier.skill2_lv = (int)item.Item_type;
+                            soldier.skill2_lv = item.Item_type;
                             soldier.SoldierLevel = 1;
                             soldier.train_position = 0;
                             soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
@@ -220,7 +219,7 @@ namespace PNet
                         soldier.user_soldier_id = item.reward_count;//since this message is send for virtual player, it's tag
                         soldier.soldier_id = item.reward_id;
                         soldier.skill1_lv = (int)item.item_expire_time;
-                        soldier.skill2_lv = (int)item.item_type;
+                        soldier.skill2_lv = item.item_type;
                         soldier.SoldierLevel = 1;
                         soldier.train_position = 0;
                         soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
@@ -342,7 +341,7 @@ namespace PNet
                         soldier.user_soldier_id = item.reward_count;//since this message is send for virtual player, it's tag
                         soldier.soldier_id = item.reward_id;
                         soldier.skill1_lv = (int)item.item_expire_time;
-                        soldier.skill2_lv = (int)item.item_type;
+                        soldier.skill2_lv = item.item_type;
                         soldier.SoldierLevel = 1;
                         soldier.train_position = 0;
                         soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
@@ -455,7 +454,7 @@ namespace PNet
                         soldier.user_soldier_id = item.reward_count;//since this message is send for virtual player, it's tag
                         soldier.soldier_id = item.reward_id;
                         soldier.skill1_lv = (int)item.item_expire_time;
-                        soldier.skill2_lv = (int)item.item_type;
+                        soldier.skill2_lv = item.item_type;
                         soldier.SoldierLevel = 1;
                         soldier.train_position = 0;
                         soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
@@ -502,8 +501,7 @@ namespace PNet
             {
                 // The instance info and its limit are stored before the rewards, whatever the
                 // reward list holds.
-                UserInstanceInfo iInfo = gameMsg.user_info;
-                m_curLocalPlayer.ModifyUserInstanceInfo(iInfo);
+                m_curLocalPlayer.ModifyUserInstanceInfo(gameMsg.user_info);
                 // The limit is keyed by type 6 and the instance id, with times_limit as the
                 // current value.
                 m_curLocalPlayer.ModifyPlayerLimitInfo(6, gameMsg.user_info.id, gameMsg.times_limit);
@@ -584,7 +582,7 @@ namespace PNet
                         soldier.user_soldier_id = item.obj_value;//since this message is send for virtual player, it's tag
                         soldier.soldier_id = item.Obj_id;
                         soldier.skill1_lv = (int)item.Expire_time;
-                        soldier.skill2_lv = (int)item.Item_type;
+                        soldier.skill2_lv = item.Item_type;
                         soldier.SoldierLevel = 1;
                         soldier.train_position = 0;
                         soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
@@ -702,7 +700,7 @@ namespace PNet
             // A fresh 8-byte key comes from the cryptographic generator on each login. It is
             // stored as SecurityKey before sending, so a reply handled right after the send finds
             // it in place.
-            byte[] userKey = new byte[8];
+            byte[] userKey = new byte[pNetMsgGateWayLogin.KEY_LENGTH];
             RandomNumberGenerator.Create().GetBytes(userKey);
             gameMsg.userKey = userKey;
 
